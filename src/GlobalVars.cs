@@ -1,0 +1,4 @@
+public class GlobalVars
+{
+    public const string VerticalAxis = "Vertical";
+}
