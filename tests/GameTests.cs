@@ -49,6 +49,14 @@ public class GameTests
         Assert.Contains(text, Take());
     }
 
+    private void Use(KeyCode key, string shown, string sound)
+    {
+        Frames(1, key);
+        string printed = Take();
+        Assert.Contains(shown, printed);
+        Assert.Contains("SFX plays " + sound, printed);
+    }
+
     private void AssertWindowAfterADelay(string window, string sound)
     {
         Frames(9);
@@ -78,10 +86,7 @@ public class GameTests
         SceneManager.LoadScene(2);
         Recharge();
         Frames(1, KeyCode.Q);
-        Frames(1, KeyCode.F);
-        string printed = Take();
-        Assert.Contains("DashSprite shown", printed);
-        Assert.Contains("SFX plays arrowDash", printed);
+        Use(KeyCode.F, "DashSprite shown", "arrowDash");
         Frames(24);
         Assert.Equal(10f, Velocity.x, 3);
         Frames(2);
@@ -108,10 +113,7 @@ public class GameTests
     {
         SceneManager.LoadScene(2);
         Recharge();
-        Frames(1, KeyCode.B);
-        string printed = Take();
-        Assert.Contains("BubbleSprite shown", printed);
-        Assert.Contains("SFX plays arrowBubble", printed);
+        Use(KeyCode.B, "BubbleSprite shown", "arrowBubble");
         Frames(49);
         Assert.DoesNotContain("BubbleSprite hidden", Take());
         Frames(1);
@@ -140,10 +142,7 @@ public class GameTests
     {
         SceneManager.LoadScene(2);
         Recharge();
-        Frames(1, KeyCode.R);
-        string printed = Take();
-        Assert.Contains("PauseRotateSprite shown", printed);
-        Assert.Contains("SFX plays arrowPauseRotate", printed);
+        Use(KeyCode.R, "PauseRotateSprite shown", "arrowPauseRotate");
         Frames(10, KeyCode.R, KeyCode.W);
         Assert.Equal(5.6f, Arrow.position.x, 3);
         Assert.True(Arrow.right.y > 0);
@@ -159,11 +158,8 @@ public class GameTests
     {
         SceneManager.LoadScene(2);
         Recharge();
-        Frames(1, KeyCode.Q);
+        Use(KeyCode.Q, "TeleportParticles plays", "arrowTeleport");
         Frames(1);
-        string printed = Take();
-        Assert.Contains("TeleportParticles plays", printed);
-        Assert.Contains("SFX plays arrowTeleport", printed);
         Assert.Equal(8.6f, Arrow.position.x, 3);
         Frames(20);
         Assert.DoesNotContain("arrowDeath", Take());
