@@ -26,7 +26,7 @@ namespace UnityEngine
 
         internal static void Log(string text) { Console.WriteLine($"{_frame * Time.deltaTime:0.00} {text}"); }
 
-        internal static IEnumerable<T> Live<T>() { return Objects.Where(o => o.activeInHierarchy).SelectMany(o => o.GetComponents<T>()).ToList(); }
+        internal static List<T> Live<T>() { return Objects.Where(o => o.activeInHierarchy).SelectMany(o => o.GetComponents<T>()).ToList(); }
 
         internal static void Load(int index)
         {
@@ -89,7 +89,7 @@ namespace UnityEngine
 
         private static void Collide()
         {
-            List<Collider2D> colliders = Live<Collider2D>().ToList();
+            List<Collider2D> colliders = Live<Collider2D>();
             HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
             for (int i = 0; i < colliders.Count; i++)
             {
