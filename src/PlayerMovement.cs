@@ -43,9 +43,9 @@ public class PlayerMovement : MonoBehaviour
         if (IsRotateAvailable)
         {
             _inputRotateValue = _inputScr.VerticalInputValue;
-            float radiansToRotate = _inputRotateValue * _rotationSpeed * Time.deltaTime;
+            float degreesToRotate = _inputRotateValue * _rotationSpeed * Time.deltaTime;
 
-            transform.Rotate(0, 0, radiansToRotate);
+            transform.Rotate(0, 0, degreesToRotate);
         }
     }
 }
